@@ -508,7 +508,8 @@ namespace EBSD
 
             if (sender == toolStripMenuItem_マニュアル)
             {
-                Process.Start(Properties.Settings.Default.manual_path);
+                if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", Properties.Settings.Default.manual_path); // Mono は文書を xdg-open に渡さない
+                else Process.Start(Properties.Settings.Default.manual_path);
             }
         }
         private async Task RunPyCommand(string cmd, bool needUpdateGraph = true, bool addNewLine = false)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Web.WebView2.Core;
@@ -20,16 +21,18 @@ namespace Microsoft.Web.WebView2.WinForms
     {
         // ブラウザはプロセスに1つ、ページはコントロールに1つ
         private static readonly Lazy<Task<IBrowser>> Browser = new Lazy<Task<IBrowser>>(Launch);
+        private static readonly SemaphoreSlim ShotLock = new SemaphoreSlim(1);
         private Task<IPage> _Page;
         private Task _Input = Task.CompletedTask;
         private Image _Shot;
         private Size _Viewport;
         private bool _Shooting;
-        private readonly Timer _Timer = new Timer { Interval = 500 };
+        private readonly System.Windows.Forms.Timer _Timer = new System.Windows.Forms.Timer { Interval = 500 };
 
         public WebView2()
         {
-            SetStyle(ControlStyles.Selectable | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+            // Mono では OptimizedDoubleBuffer にすると描いたものが画面に出ない
+            SetStyle(ControlStyles.Selectable | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
             _Timer.Tick += (_, __) => Shoot();
         }
 
@@ -115,8 +118,15 @@ namespace Microsoft.Web.WebView2.WinForms
                 _Viewport = size;
                 byte[] png = await Task.Run(async () =>
                 {
-                    if (resize) await page.SetViewportAsync(new ViewPortOptions { Width = size.Width, Height = size.Height });
-                    return await page.ScreenshotDataAsync();
+                    // 2つのページを同時に撮ると Chromium が応えなくなるので、1枚ずつ前面にして撮る
+                    await ShotLock.WaitAsync();
+                    try
+                    {
+                        if (resize) await page.SetViewportAsync(new ViewPortOptions { Width = size.Width, Height = size.Height });
+                        await page.BringToFrontAsync();
+                        return await page.ScreenshotDataAsync();
+                    }
+                    finally { ShotLock.Release(); }
                 });
                 _Shot?.Dispose();
                 _Shot = Image.FromStream(new MemoryStream(png));
@@ -129,7 +139,7 @@ namespace Microsoft.Web.WebView2.WinForms
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.Clear(DefaultBackgroundColor);
-            if (_Shot != null) e.Graphics.DrawImageUnscaled(_Shot, 0, 0);
+            if (_Shot != null) e.Graphics.DrawImage(_Shot, new Rectangle(0, 0, _Shot.Width, _Shot.Height));
         }
 
         protected override void OnResize(EventArgs e)
