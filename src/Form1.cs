@@ -121,6 +121,9 @@ namespace EBSD
 
             toolStripMenuItem_バンド抽出を実行.Enabled = false;
 
+            // Mono の DataGridView は CurrentCellDirtyStateChanged を出さないので、編集の確定で同じ処理をする
+            if (Type.GetType("Mono.Runtime") != null) dataGridView1.CellEndEdit += DataGridView1_CurrentCellDirtyStateChanged;
+
             // ページ読み込み完了イベント
             this.Load += async (object _, EventArgs __) =>
             {
