@@ -104,7 +104,7 @@ namespace EBSD
 
         private bool NeedUpdateGraph = true;
 
-        private readonly CancellationTokenSource _CancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource _CancellationTokenSource = new CancellationTokenSource();
 
         // コンストラクタ
         public Form_MainWindow()
@@ -257,11 +257,11 @@ namespace EBSD
                     }
                     else
                     {
-                        _CancellationTokenSource.Cancel();
                         if (NeedUpdateGraph)
                         {
                             UpdateGUI();
                         }
+                        _CancellationTokenSource.Cancel(); // 待っていた側はこの中で次のコマンドを出して NeedUpdateGraph を書き換えるので、見た後で
                     }
                     richTextBox1.SelectionStart = richTextBox1.Text.Length;
                     richTextBox1.ScrollToCaret();
@@ -518,6 +518,8 @@ namespace EBSD
         private async Task RunPyCommand(string cmd, bool needUpdateGraph = true, bool addNewLine = false)
         {
             NeedUpdateGraph = needUpdateGraph;
+            _CancellationTokenSource.Cancel(); // 前のコマンドを待っているものは、待つのをやめる
+            _CancellationTokenSource = new CancellationTokenSource();
 
             if (addNewLine) richTextBox1.AppendText("\r\n");
 

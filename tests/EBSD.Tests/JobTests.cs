@@ -325,9 +325,11 @@ namespace EBSD.Tests
             List<double[]> before = Run();
             Assert.False(EditCell(3, 0, "abc"));
             Ui(() => Get<DataGridView>("dataGridView1").CancelEdit());
+            Script("webView2_Graph", "{ const update = graph_updateAll; window.updates = 0; graph_updateAll = (data, lines) => { updates++; update(data, lines); }; }");
             int mark = Mark();
             Assert.True(EditCell(3, 0, (before[0][3] - 1).ToString()));
             List<double[]> after = Table(mark + 1); // removeBands と addBand_theta_edges の2回
+            Assert.Equal("1", Script("webView2_Graph", "updates")); // グラフは removeBands の後ではなく、最後に1回だけ描き直す
             Assert.Equal(before.Count, after.Count);
             Assert.Equal(before.Skip(1).Select(r => r[1]), after.Take(before.Count - 1).Select(r => r[1]));
             Assert.Equal(new[] { before[0][1], before[0][3] - 1, before[0][4] }, new[] { after.Last()[1], after.Last()[3], after.Last()[4] });
