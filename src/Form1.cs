@@ -83,7 +83,7 @@ namespace EBSD
         // テキストエディタ用JSメソッドの呼び出し
         private string ToJavascriptString(string str)
         {
-            return "\"" + str.Replace("\n", "\\n").Replace("\r", "").Replace("\"", "\\\"") + "\"";
+            return "\"" + str.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "").Replace("\"", "\\\"") + "\"";
         }
         private async Task Editor_SetText(string text)
         {
@@ -92,7 +92,7 @@ namespace EBSD
         private async Task<string> Editor_GetText()
         {
             string text = await webView2_Editor.ExecuteScriptAsync("editor.getValue();");
-            text = text.Replace("\\r", "").Replace("\\n", "\n").Trim('"');
+            text = new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<string>(text)?.Replace("\r", "") ?? "";
             return text == "null" ? "" : text;
         }
         #endregion

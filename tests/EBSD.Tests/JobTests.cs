@@ -269,11 +269,14 @@ namespace EBSD.Tests
         [Fact]
         public void EditedParams_AreSavedOnRun()
         {
+            // 前に開いたときの params.py（引用符とバックスラッシュを含む）を、エディタで直して実行すると、そのまま保存される
+            string text = File.ReadAllText(Path.Combine("python", "params.py")) + "name = \"Fe\\tbcc\"\n";
+            Directory.CreateDirectory(OutputDirectory);
+            File.WriteAllText(Path.Combine(OutputDirectory, "params.py"), text);
             OpenPattern();
-            string text = File.ReadAllText(Path.Combine(OutputDirectory, "params.py")).Replace("num_bands = 12", "num_bands = 3");
-            Script("webView2_Editor", "setText(" + Js(text) + ")");
+            Script("webView2_Editor", "editor.setValue(editor.getValue().replace('num_bands = 12', 'num_bands = 3'))");
             Assert.Equal(3, Run().Count);
-            Assert.Contains("num_bands = 3", File.ReadAllText(Path.Combine(OutputDirectory, "params.py")));
+            Assert.Equal(text.Replace("num_bands = 12", "num_bands = 3"), File.ReadAllText(Path.Combine(OutputDirectory, "params.py")));
         }
 
         [Fact]
