@@ -331,7 +331,7 @@ namespace EBSD
                 await Task.Run(() => Thread.Sleep(300));
 
                 await RunPyCommand("import os, sys", false);
-                await RunPyCommand("os.chdir('" + Path.GetDirectoryName(Path_Py_EBSD).Replace("\\", "/") + "')", false);
+                await RunPyCommand("os.chdir('" + Path.GetDirectoryName(Path_Py_EBSD).Replace("\\", "/").Replace("'", "\\'") + "')", false);
                 await RunPyCommand("sys.path.append(os.getcwd())", false);
                 await RunPyCommand("import EBSD", false);
             }

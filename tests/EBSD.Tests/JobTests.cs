@@ -34,7 +34,7 @@ namespace EBSD.Tests
             return queue;
         }
 
-        private readonly string _Dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string _Dir = Path.Combine(Path.GetTempPath(), "O'" + Path.GetRandomFileName()); // フォルダ名に「'」があっても動く
         private readonly ManualResetEventSlim _Closed = new ManualResetEventSlim();
         private readonly Form_MainWindow _Form;
 
@@ -386,8 +386,8 @@ namespace EBSD.Tests
             // xdg-open の代わりに、渡されたものを書き留めるコマンド
             string bin = Path.Combine(_Dir, "bin"), record = Path.Combine(_Dir, "opened.txt");
             Directory.CreateDirectory(bin);
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\necho \"$1\" > {record}\n");
-            Process.Start("chmod", $"+x {bin}/xdg-open").WaitForExit();
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\necho \"$1\" > \"{record}\"\n");
+            Process.Start("chmod", $"+x \"{bin}/xdg-open\"").WaitForExit();
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
             try
