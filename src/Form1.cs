@@ -406,7 +406,7 @@ namespace EBSD
                     if (!line.Any() || line[0] == '#') continue;
                     string[] vals = line.Split(' ');
                     dataGridView1.Rows.Add(double.Parse(vals[4]), double.Parse(vals[0]), double.Parse(vals[1]), double.Parse(vals[2]), double.Parse(vals[3]));
-                    dataGridView1.Rows[dataGridView1.Rows.Count - 1].HeaderCell.Value = (dataGridView1.Rows.Count).ToString() ?? "";
+                    dataGridView1.Rows[dataGridView1.Rows.Count - 1].HeaderCell.Value = dataGridView1.Rows.Count.ToString();
                     dataGridView1.ClearSelection();
                 }
             }
@@ -485,7 +485,7 @@ namespace EBSD
             if (sender == toolStripMenuItem_回折ファイルを開く)
             {
                 await Task.Yield();
-                using (OpenFileDialog diag = new OpenFileDialog { Filter = ("回折データファイル|*.tif") })
+                using (OpenFileDialog diag = new OpenFileDialog { Filter = "回折データファイル|*.tif" })
                 {
                     if (diag.ShowDialog() != DialogResult.OK) return;
                     await Open(diag.FileName);
